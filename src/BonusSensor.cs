@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BonusSensor : MonoBehaviour {
+
+    public AI controller;
+    
+}
