@@ -85,10 +85,10 @@ public class GameController : MonoBehaviour
 	public void Initialize()
 	{
 		// Hides any runners placed in the scene so only the ones spawned here take part.
-		ParkourController[] controllers = FindObjectsOfType<ParkourController>();
-		for (int i = 0; i < controllers.Length; i++) 
+		ParkourController[] placed = FindObjectsOfType<ParkourController>();
+		for (int i = 0; i < placed.Length; i++) 
 		{
-			controllers[i].gameObject.SetActive(false);
+			placed[i].gameObject.SetActive(false);
 		}
 
 		finish.gameObject.SetActive(false);

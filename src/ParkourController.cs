@@ -125,10 +125,10 @@ public class ParkourController : MonoBehaviour {
 		}
 
 		// Dropping below y = -5 counts as a fall. The IsInvoking check stops a new NextTry being
-		// queued every frame during the 0.5 s delay. Modes other than Normal end the game instead.
+		// queued every frame during the 0.5 s delay. Modes other than MultyPlayer end the game instead.
 		if (transform.position.y < -5f && !IsInvoking("NextTry")) {
 			animator.SetTrigger("Idle");
-			if (gameController.gameType != GameController.GameType.Normal) {
+			if (gameController.gameType != GameController.GameType.MultyPlayer) {
 				gameController.GameOver ();
 			} else {
 				Invoke ("NextTry", 0.5f);
@@ -258,7 +258,7 @@ public class ParkourController : MonoBehaviour {
 				// an average below 2 units per second counts as stuck.
 				if (transform.position.z > lastStartPos + 1f && averageSpeed < 2f && !IsInvoking ("NextTry")) {
 					animator.SetTrigger ("Idle");
-					if (gameController.gameType != GameController.GameType.Normal) {
+					if (gameController.gameType != GameController.GameType.MultyPlayer) {
 						gameController.GameOver ();
 					} else {
 						Invoke ("NextTry", 0.5f);
@@ -590,13 +590,13 @@ public class ParkourController : MonoBehaviour {
 
 	public void SpeedUp(float t)
 	{
-		// A pickup gives a continue in SinglePlayer and FreeRun. In Normal it gives a speed boost
+		// A pickup gives a continue in SinglePlayer and FreeRun. In MultyPlayer it gives a speed boost
 		// lasting t seconds.
 		if (gameController.gameType == GameController.GameType.SinglePlayer) {
 			continues++;
 		}
 
-		if (gameController.gameType == GameController.GameType.Normal) {
+		if (gameController.gameType == GameController.GameType.MultyPlayer) {
 			speedUpTimer = t;
 			animator.speed = highSpeed;
 		}

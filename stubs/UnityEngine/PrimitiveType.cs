@@ -1,0 +1,8 @@
+// Stand-in for the Unity engine: the primitive shapes that CreatePrimitive makes.
+namespace UnityEngine
+{
+    public enum PrimitiveType
+    {
+        Cube
+    }
+}
