@@ -202,7 +202,7 @@ namespace UnityEngine
             var now = new HashSet<(Collider, Collider)>();
             foreach (var a in all.Where(c => Root(c).GetComponent<CharacterController>() != null))
             {
-                foreach (var b in all.Where(b => Root(b) != Root(a) && (a.isTrigger || b.isTrigger) && a.Overlaps(b)))
+                foreach (var b in all.Where(b => Root(b) != Root(a) && (a.isTrigger || b.isTrigger) && !Physics.Ignored(a, b) && a.Overlaps(b)))
                 {
                     if (!now.Contains((b, a)))
                     {
@@ -253,7 +253,7 @@ namespace UnityEngine
                 return;
             }
             var g = o as GameObject;
-            var parts = g == null ? new List<Object> { o } : g.Tree().SelectMany(x => x.components.Prepend<Object>(x)).ToList();
+            var parts = g is null ? new List<Object> { o } : g.Tree().SelectMany(x => x.components.Prepend<Object>(x)).ToList();
             foreach (var p in parts)
             {
                 if (p is MonoBehaviour b && b.awoken)
@@ -262,7 +262,7 @@ namespace UnityEngine
                 }
                 p.destroyed = true;
             }
-            if (g != null)
+            if (g is object)
             {
                 g.transform.SetParent(null, false);
                 objects.RemoveAll(x => x.destroyed);

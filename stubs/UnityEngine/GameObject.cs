@@ -36,6 +36,10 @@ namespace UnityEngine
             {
                 components.Remove(transform);
                 t.parent = transform.parent;
+                if (t.parent != null)
+                {
+                    t.parent.children[t.parent.children.IndexOf(transform)] = t;
+                }
                 t.children.AddRange(transform.children);
                 t.children.ForEach(c => c.parent = t);
             }

@@ -5,6 +5,22 @@ namespace UnityEngine
 {
     public static class Physics
     {
+        static readonly bool[,] ignored = new bool[32, 32];
+
+        /// <summary>
+        /// The layer collision matrix of the project's settings: colliders on these two layers
+        /// send each other no trigger messages.
+        /// </summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            ignored[layer1, layer2] = ignored[layer2, layer1] = ignore;
+        }
+
+        internal static bool Ignored(Collider a, Collider b)
+        {
+            return ignored[a.gameObject.layer & 31, b.gameObject.layer & 31];
+        }
+
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
