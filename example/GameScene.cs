@@ -7,9 +7,9 @@ using static Parts;
 public static class GameScene
 {
     public const int GroundLayer = 16;
-    const int SensorLayer = 10;
-    const int TriggerLayer = 11;
-    const int BonusSensorLayer = 12;
+    public const int SensorLayer = 10;
+    public const int TriggerLayer = 11;
+    public const int BonusSensorLayer = 12;
 
     /// <summary>
     /// The project's layers: a runner's sensors meet only the triggers that they look for.
@@ -83,8 +83,7 @@ public static class GameScene
 
         gc.generator = Add<LevelGenerator>("LevelGenerator");
         gc.generator.blockPrefs = new[] { Block(30, 0), Block(40, 1), Block(35, 2), Block(45, 3) };
-        gc.generator.sidesPrefs = new[] { Engine.Prefab(Add<Building>("Side")) };
-        gc.generator.sidesPrefs[0].length = 25;
+        gc.generator.sidesPrefs = new[] { Side(25, 0), Side(30, 1) };
         gc.bonusPrefab1 = Bonus();
         gc.bonusPrefab2 = Bonus();
         gc.generator.bonusPrefab = gc.bonusPrefab2;
@@ -115,6 +114,13 @@ public static class GameScene
             point.last = i == 5;
             point.tutorial = gc.tutorial;
         }
+    }
+
+    static Building Side(float length, int kind)
+    {
+        var side = Add<Building>("Side" + kind);
+        side.length = length;
+        return Engine.Prefab(side);
     }
 
     static Camera Camera(string name)
@@ -167,7 +173,7 @@ public static class GameScene
     /// <summary>
     /// A trigger box on the layer that a runner's sensors meet.
     /// </summary>
-    static T Trigger<T>(string name, Transform parent, Vector3 position, Vector3 size) where T : Component, new()
+    public static T Trigger<T>(string name, Transform parent, Vector3 position, Vector3 size) where T : Component, new()
     {
         var trigger = Box<T>(name, parent, position, size);
         trigger.gameObject.layer = TriggerLayer;

@@ -11,7 +11,14 @@ public static class Program
         string line;
         while (!Engine.quit && (line = Console.ReadLine()) != null)
         {
-            Commands.Run(line);
+            try
+            {
+                Commands.Run(line);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("Cannot " + line + ": " + e.Message);
+            }
         }
     }
 
