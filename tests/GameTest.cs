@@ -92,10 +92,10 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
-    /// Puts something a few metres ahead of the runner.
+    /// Puts something metres ahead of the runner, 4 unless it says.
     /// </summary>
-    protected static void Ahead(Component thing, ParkourController runner, float x = 0)
+    protected static void Ahead(Component thing, ParkourController runner, float metres = 4)
     {
-        thing.transform.position = runner.transform.position + new Vector3(x, 1, 4);
+        thing.transform.position = runner.transform.position + new Vector3(0, 1, metres);
     }
 }

@@ -1,0 +1,323 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class RunTests : GameTest
+{
+    [Fact]
+    public void FreeRunGameOverPaysDistanceAndContinuesOnceAndKeepsTheBest()
+    {
+        PlayerPrefs.SetInt("Best", 100);
+        Run("FreeRun");
+        Do("Play 0", "run 253", "fall", "wait 1");
+        int bonus = 5 * Player.continues;
+        Assert.True(Game.gameOver);
+        Assert.Equal("Earn 25 coins", Game.lblEarn.text);
+        Assert.Equal("Bonus " + bonus + " coins", Game.lblBonus.text);
+        Assert.Equal(25 + bonus, PlayerPrefs.GetInt("Balance"));
+        Assert.Equal(253, PlayerPrefs.GetInt("Best"));
+    }
+
+    [Fact]
+    public void AStallEndsTheGameOutsideARace()
+    {
+        Run("FreeRun");
+        Do("Play 0", "run 5", "wait 1");
+        Assert.True(Game.gameOver);
+    }
+
+    [Fact]
+    public void ContinueTakesThePayBackAndRespawnsAtTheLastSpawnPoint()
+    {
+        Run("FreeRun");
+        Do("Play 0", "run 100", "fall", "Continue", "wait 1");
+        Assert.False(Game.gameOver);
+        Assert.Equal(0, PlayerPrefs.GetInt("Balance"));
+        Assert.Equal(Player.lastSpawnPoint.transform.position.z, Player.transform.position.z);
+        Assert.False(Game.btnContinue.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void AVideoAddsAContinueTwiceASession()
+    {
+        Run("FreeRun");
+        Do("Play 0", "run 20", "fall");
+        int continues = Player.continues;
+        Do("GetContinues", "GetContinues", "GetContinues");
+        Assert.Equal(continues + 2, Player.continues);
+        Assert.Equal("Continue x" + (continues + 2), Game.lblContinue.text);
+    }
+
+    [Fact]
+    public void InARaceAFallRespawnsAndRunsOn()
+    {
+        Race();
+        Do("run 40", "fall", "wait 1");
+        Assert.False(Game.gameOver);
+        Assert.Equal(Player.lastSpawnPoint.transform.position, Player.transform.position);
+        Assert.True(Player.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Base Layer.Run"));
+    }
+
+    [Fact]
+    public void ARaceSpawnsTwoNamedBotsAndStartsAfterItsCountdown()
+    {
+        Run("MultyPlayer");
+        Assert.Equal(2, Bots.Length);
+        Assert.All(Bots, b => Assert.Equal(b.nick, b.GetComponentInChildren<NickBilboard>().label.text));
+        Assert.Equal(306, Game.finish.transform.position.z);
+        Do("wait 1.2");
+        Assert.Equal("2", Game.lblCountDown.text);
+        Assert.False(Game.gamePanel.gameObject.activeSelf);
+        Do("wait 2.3");
+        Assert.True(Game.gamePanel.gameObject.activeSelf);
+        Assert.True(Bots[0].animator.GetCurrentAnimatorStateInfo(0).IsName("Base Layer.Run"));
+    }
+
+    [Fact]
+    public void TheCourseIsGeneratedAheadOfTheLeaderAndRecycledBehind()
+    {
+        Run("FreeRun");
+        Do("Play 0", "run 400");
+        float z = Player.transform.position.z;
+        var buildings = UnityEngine.Object.FindObjectsOfType<Building>().Where(b => b.name.StartsWith("Building"));
+        Assert.Contains(buildings, b => b.transform.position.z > z + 50);
+        Assert.DoesNotContain(buildings, b => b.transform.position.z + b.length < z - 130);
+    }
+
+    [Fact]
+    public void CameraModeTogglesAndIsSavedAndTheCamerasFollow()
+    {
+        Race();
+        Assert.True(Game.camera1st.enabled);
+        Do("ChangeCameraMode", "wait 0.1");
+        Assert.True(Game.camera3rd.enabled);
+        Assert.False(Game.camera1st.enabled);
+        Assert.Equal(1, PlayerPrefs.GetInt("CameraMode"));
+        Assert.Equal(Game.camera3rd.transform.rotation, Bots[0].GetComponentInChildren<NickBilboard>().transform.rotation);
+        Do("run 10");
+        Assert.Equal(Player.head.position, Game.camera1st.transform.position);
+        Assert.True(Game.camera3rd.transform.position.z > 3);
+    }
+
+    [Fact]
+    public void SwipesJumpSlideAndChangeLanesWithinTheSevenLanes()
+    {
+        Run("FreeRun");
+        Do("Play 0", "wait 0.1", "swipe up", "swipe down");
+        Assert.True(Player.animator.GetBool("Jump"));
+        Assert.True(Player.animator.GetBool("Slide"));
+        Do("swipe left", "wait 0.5", "swipe left", "wait 0.5", "swipe left", "wait 0.5", "swipe left", "wait 0.5");
+        Assert.Equal(-13.5f, Player.xPos, 3);
+        Assert.Equal(-13.5f, Player.transform.position.x, 3);
+        Player.SetRightOpponent(Player);
+        Do("swipe right", "wait 0.5");
+        Assert.Equal(-13.5f, Player.xPos, 3);
+    }
+
+    [Fact]
+    public void ATurnedLaneChangeLandsBackInTheStartingLane()
+    {
+        Run("FreeRun");
+        Do("Play 0", "wait 0.1", "swipe right", "wait 0.1", "swipe left", "wait 1");
+        Assert.Equal(-7.5f, Player.xPos, 3);
+    }
+
+    [Fact]
+    public void AJumpVaultsOrClimbsFromTheLedgeThatTheSensorHolds()
+    {
+        Run("FreeRun");
+        Do("Play 0");
+        var ledge = GameScene.Trigger<HandMatchLow>("Ledge", null, Vector3.zero, Vector3.one);
+        Ahead(ledge, Player, 2);
+        Do("wait 0.1", "key P");
+        Assert.True(Player.animator.GetBool("Vault"));
+        var high = GameScene.Trigger<HandMatchHigh>("High", null, Vector3.zero, Vector3.one);
+        Ahead(high, Player, 2);
+        ledge.gameObject.SetActive(false);
+        Player.handMatchLow = null;
+        Do("wait 0.1", "key P");
+        Assert.True(Player.animator.GetBool("JumpUp"));
+    }
+
+    [Fact]
+    public void ABonusGivesAContinueOutsideARaceAndABoostInARace()
+    {
+        Run("FreeRun");
+        Do("Play 0");
+        int continues = Player.continues;
+        var bonus = UnityEngine.Object.Instantiate(Game.bonusPrefab2);
+        Ahead(bonus.transform, Player);
+        Do("run 5");
+        Assert.Equal(continues + 1, Player.continues);
+        Assert.True(bonus == null);
+
+        Race();
+        bonus = UnityEngine.Object.Instantiate(Game.bonusPrefab1);
+        Ahead(bonus.transform, Player);
+        Do("run 5");
+        Assert.InRange(Player.speedUpTimer, 4, 5);
+        Assert.Equal(Player.highSpeed, Player.animator.speed);
+    }
+
+    [Fact]
+    public void BotsAreBoostedMoreThan15MetresBehind()
+    {
+        Race();
+        Do("run 10");
+        Assert.All(Bots, b => Assert.Equal(0, b.speedUpTimer));
+        Do("run 10");
+        Assert.All(Bots, b => Assert.True(b.speedUpTimer > 15));
+        Assert.All(Bots, b => Assert.Equal(1.4f, b.highSpeed));
+    }
+
+    /// <summary>
+    /// Moves a bot forward frame by frame, standing in for its run animation.
+    /// </summary>
+    static void BotRuns(ParkourController bot, float seconds)
+    {
+        for (float t = 0; t < seconds; t += Engine.FrameStep)
+        {
+            bot.GetComponent<CharacterController>().Move(Vector3.forward * 0.2f);
+            Engine.Frame();
+        }
+    }
+
+    [Fact]
+    public void BotsJumpAndSlideOnTriggersAfterTheirReactionDelay()
+    {
+        Race();
+        var bot = Bots[0];
+        BotRuns(bot, 0.5f);
+        var up = GameScene.Trigger<UpTrigger>("Up", null, Vector3.zero, Vector3.one);
+        up.minTime = up.maxTime = 0.5f;
+        Ahead(up, bot);
+        BotRuns(bot, 0.3f);
+        Assert.False(bot.animator.GetBool("Jump"));
+        BotRuns(bot, 0.5f);
+        Assert.True(bot.animator.GetBool("Jump"));
+        var down = GameScene.Trigger<DownTrigger>("Down", null, Vector3.zero, Vector3.one);
+        Ahead(down, bot);
+        BotRuns(bot, 0.5f);
+        Assert.True(bot.animator.GetBool("Slide"));
+    }
+
+    [Fact]
+    public void BotsDodgeObstaclesAndSteerToBonusesInReach()
+    {
+        Race();
+        var bot = Bots[0];
+        float x = bot.xPos;
+        BotRuns(bot, 0.5f);
+        var obstacle = GameScene.Trigger<ObstacleTrigger>("Obstacle", null, Vector3.zero, Vector3.one);
+        obstacle.right = true;
+        Ahead(obstacle, bot);
+        BotRuns(bot, 1);
+        Assert.Equal(x + 2, bot.xPos, 3);
+        obstacle.gameObject.SetActive(false);
+        foreach (var placed in UnityEngine.Object.FindObjectsOfType<Bonus>())
+        {
+            placed.gameObject.SetActive(false);
+        }
+        var bonus = UnityEngine.Object.Instantiate(Game.bonusPrefab1);
+        bonus.transform.position = bot.transform.position + new Vector3(-2, 1, 6);
+        BotRuns(bot, 1.5f);
+        Assert.Equal(x, bot.xPos, 3);
+    }
+
+    [Fact]
+    public void ALevelFinishPaysAndUnlocksTheNext()
+    {
+        Run("SinglePlayer");
+        Do("Play 0", "run 110");
+        Assert.True(Game.lblPassed.gameObject.activeSelf);
+        Assert.True(Game.btnNext.interactable);
+        Assert.Equal(1, PlayerPrefs.GetInt("Level1"));
+        Assert.Equal("Earn 10 coins", Game.lblEarn.text);
+        Assert.Equal(10 + 5 * Player.continues, PlayerPrefs.GetInt("Balance"));
+    }
+
+    [Fact]
+    public void PauseStopsTimeAndEscapeRestartsFromIt()
+    {
+        Run("FreeRun");
+        Do("Play 0", "Pause");
+        Assert.Equal(0, Time.timeScale);
+        Assert.True(Game.pausePanel.gameObject.activeSelf);
+        Do("key Escape", "wait 0.1");
+        Assert.Equal(1, Time.timeScale);
+        Assert.True(Game.gamePanel.gameObject.activeSelf);
+        Assert.False(Game.startPanel.gameObject.activeSelf);
+        Do("key Escape");
+        Assert.Equal(0, Time.timeScale);
+    }
+
+    [Fact]
+    public void EscapeBeforeTheStartQuits()
+    {
+        Run("FreeRun");
+        Do("key Escape");
+        Assert.True(Engine.quit);
+    }
+
+    [Fact]
+    public void ARaceShowsTheExitPanelInsteadOfPausingAndCannotRestart()
+    {
+        Race();
+        Do("Pause");
+        Assert.Equal(1, Time.timeScale);
+        Assert.True(Game.pnlExit.gameObject.activeSelf);
+        Do("No");
+        Assert.False(Game.pnlExit.gameObject.activeSelf);
+        Do("key Escape");
+        Assert.True(Game.pnlExit.gameObject.activeSelf);
+        Do("Restart", "wait 0.1");
+        Assert.Equal(0, PlayerPrefs.GetInt("Restart"));
+        Do("ShowBests");
+        Assert.True(Game.pnlBests.gameObject.activeSelf);
+        Do("Yes", "wait 0.1");
+        Assert.Equal(0, Application.loadedLevel);
+    }
+
+    [Fact]
+    public void SpeedUpSpendsASavedSpeedUpOnASevenSecondBoost()
+    {
+        PlayerPrefs.SetInt("SpeedUps", 1);
+        Race();
+        Do("SpeedUp");
+        Assert.Equal(7, Player.speedUpTimer);
+        Assert.Equal(0, PlayerPrefs.GetInt("SpeedUps"));
+        Assert.Equal("x0", Game.lblSpeedUps.text);
+        Do("SpeedUp");
+        Assert.Equal(7, Player.speedUpTimer);
+    }
+
+    [Fact]
+    public void TheTutorialStopsAtEachPointUntilTheAskedSwipeAndSaysGoodJob()
+    {
+        Menu();
+        Do("Tutorial", "wait 0.1", "Play 0", "run 10");
+        Assert.Equal(0, Time.timeScale);
+        Assert.True(Game.tutorial.imgUp.gameObject.activeSelf);
+        Do("swipe down");
+        Assert.Equal(0, Time.timeScale);
+        foreach (var swipe in new[] { "up", "down", "left", "left", "up" })
+        {
+            Do("swipe " + swipe, "run 10");
+            Assert.Equal(0, Time.timeScale);
+        }
+        Do("swipe right");
+        Assert.True(Game.gamePanel.gameObject.activeSelf);
+        Assert.False(Game.tutorialPanel.gameObject.activeSelf);
+        Do("run 20");
+        Assert.Equal("Good job!", Game.lblPlace.text);
+    }
+
+    [Fact]
+    public void LabelsShowDistanceAndFramesPerSecond()
+    {
+        Run("FreeRun");
+        Do("Play 0", "run 30");
+        Assert.Equal("Distance 30 m", Game.lblDist.text);
+        Assert.InRange(int.Parse(Game.lblFPS.text), 29, 30);
+    }
+}
