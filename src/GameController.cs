@@ -743,9 +743,9 @@ public class GameController : MonoBehaviour
 		if(gameType != GameType.SinglePlayer)
 			return;
 
-		int currentLevel = 0;
-        // Finds the first unset "Level"+i key; the level before it is the highest unlocked and is
-        // loaded next.
+		int currentLevel = 1;
+        // Finds the first unset "Level"+i key from 1, as level 0 is always open; the level before
+        // it is the highest unlocked and is loaded next.
         while (PlayerPrefs.GetInt("Level" + currentLevel, 0) != 0)
         {
             currentLevel++;

@@ -90,6 +90,7 @@ public class LevelGenerator : MonoBehaviour
 			return b;
 		}
 		Building bb = Instantiate (blockPrefs [type]);
+		bb.type = type;
 		return bb;
 	}
 
@@ -110,6 +111,7 @@ public class LevelGenerator : MonoBehaviour
 			return b;
 		}
 		Building bb = Instantiate (sidesPrefs [type]);
+		bb.type = type;
 		return bb;
 	}
 

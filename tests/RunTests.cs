@@ -237,6 +237,26 @@ public class RunTests : GameTest
     }
 
     [Fact]
+    public void NextAfterAPassedLevelLoadsTheLevelAfterIt()
+    {
+        Run("SinglePlayer");
+        Do("Play 0", "run 110", "NextLevel", "wait 0.1");
+        Assert.Equal(1, PlayerPrefs.GetInt("Level"));
+        Assert.Equal("Run 200 m", Game.lblBest.text);
+    }
+
+    [Fact]
+    public void NewPoolPiecesGoBackToTheirOwnPool()
+    {
+        Race();
+        Do("run 600");
+        foreach (var piece in UnityEngine.Object.FindObjectsOfType<Building>())
+        {
+            Assert.EndsWith(piece.type + "(Clone)", piece.name);
+        }
+    }
+
+    [Fact]
     public void PauseStopsTimeAndEscapeRestartsFromIt()
     {
         Run("FreeRun");
