@@ -98,7 +98,7 @@ namespace UnityEngine
             }
         }
 
-        public static void Send(Component target, string message, params object[] args)
+        internal static void Send(Component target, string message, params object[] args)
         {
             var key = (target.GetType(), message);
             if (!messages.TryGetValue(key, out var method))

@@ -40,15 +40,14 @@ namespace UnityEngine
             return new Quaternion(-q.x, -q.y, -q.z, q.w);
         }
 
+        /// <summary>
+        /// The rotation from one direction to another; none for directions on one line.
+        /// </summary>
         public static Quaternion FromToRotation(Vector3 from, Vector3 to)
         {
             Vector3 axis = Vector3.Cross(from, to);
             float cos = Mathf.Clamp(Vector3.Dot(from.normalized, to.normalized), -1, 1);
-            if (axis.magnitude < 1e-6f)
-            {
-                return cos > 0 ? identity : AxisAngle(Math.Abs(from.x) < 0.9f ? Vector3.Cross(from, Vector3.right) : Vector3.up, 180);
-            }
-            return AxisAngle(axis, (float)Math.Acos(cos) * Mathf.Rad2Deg);
+            return axis.magnitude < 1e-6f ? identity : AxisAngle(axis, (float)Math.Acos(cos) * Mathf.Rad2Deg);
         }
 
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
