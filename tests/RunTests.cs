@@ -133,8 +133,7 @@ public class RunTests : GameTest
         Assert.True(Player.animator.GetBool("Vault"));
         var high = GameScene.Trigger<HandMatchHigh>("High", null, Vector3.zero, Vector3.one);
         Ahead(high, Player, 2);
-        ledge.gameObject.SetActive(false);
-        Player.handMatchLow = null;
+        ledge.transform.position = ledge.transform.position + Vector3.up * 10;
         Do("wait 0.1", "key P");
         Assert.True(Player.animator.GetBool("JumpUp"));
     }
