@@ -147,15 +147,15 @@ namespace UnityEngine
             Input.down = Input.pressed;
             Input.pressed = new HashSet<KeyCode>();
 
-            if (Time.timeScale > 0)
-            {
-                Scripts().ForEach(b => Send(b, "FixedUpdate"));
-            }
             var scripts = Scripts();
             foreach (var b in scripts.Where(b => !b.started && Live(b)))
             {
                 b.started = true;
                 Send(b, "Start");
+            }
+            if (Time.timeScale > 0)
+            {
+                scripts.Where(Live).ToList().ForEach(b => Send(b, "FixedUpdate"));
             }
             scripts.Where(Live).ToList().ForEach(b => Send(b, "Update"));
             foreach (var c in coroutines.ToList())
