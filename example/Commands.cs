@@ -4,11 +4,13 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 public static class Commands
 {
     /// <summary>
-    /// Metres a second that `run` moves the player's runner, standing in for the run animation.
+    /// Metres a second that `run` moves a runner at its animator's speed 1, standing in for the
+    /// run animation's root motion.
     /// </summary>
     public const float RunPace = 8;
 
@@ -34,7 +36,7 @@ public static class Commands
                 Swipe(arg);
                 break;
             case "name":
-                UnityEngine.Object.FindObjectOfType<GMAInputField>().EndEdit(arg);
+                UnityEngine.Object.FindObjectOfType<GMAInputField>().EndEdit(arg ?? string.Empty);
                 break;
             case "run":
                 RunFor(float.Parse(arg));
@@ -55,25 +57,47 @@ public static class Commands
         return UnityEngine.Object.FindObjectsOfType<ParkourController>().First(p => p.GetComponent<AI>() == null);
     }
 
+    /// <summary>
+    /// Frame by frame, every runner in the Run state moves forward at running pace times its
+    /// animator's speed, until the player's runner has covered the metres; it ends early when
+    /// time stands still or the player's runner is not running.
+    /// </summary>
     static void RunFor(float metres)
     {
         var player = Player();
-        var body = player.GetComponent<CharacterController>();
-        while (metres > 0 && Time.timeScale > 0 && player)
+        while (metres > 0 && Time.timeScale > 0 && player && Running(player))
         {
-            float step = Math.Min(metres, RunPace * Engine.FrameStep * Time.timeScale);
-            body.Move(Vector3.forward * step);
-            metres -= step;
+            foreach (var runner in UnityEngine.Object.FindObjectsOfType<ParkourController>().Where(Running))
+            {
+                float step = RunPace * Engine.FrameStep * Time.timeScale * runner.animator.speed;
+                if (runner == player)
+                {
+                    step = Math.Min(metres, step);
+                    metres -= step;
+                }
+                runner.GetComponent<CharacterController>().Move(Vector3.forward * step);
+            }
             Engine.Frame();
         }
     }
 
+    static bool Running(ParkourController runner)
+    {
+        return runner.animator.GetCurrentAnimatorStateInfo(0).IsName("Base Layer.Run");
+    }
+
     /// <summary>
-    /// A press and release on the active swipe area, a fifth of the screen's height apart.
+    /// A press and release on the topmost active swipe area, the last one drawn (the tutorial's
+    /// lies over the game's), a fifth of the screen's height apart.
     /// </summary>
     static void Swipe(string direction)
     {
-        var area = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().OfType<IPointerUpHandler>().First();
+        var area = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().OfType<IPointerUpHandler>().LastOrDefault();
+        if (area == null)
+        {
+            Console.WriteLine("No swipe area");
+            return;
+        }
         var start = new Vector2(500, 900);
         float d = 0.2f * Screen.height;
         var end = direction == "up" ? new Vector2(start.x, start.y + d) : direction == "down" ? new Vector2(start.x, start.y - d)
@@ -84,10 +108,17 @@ public static class Commands
 
     /// <summary>
     /// A button: calls the public method of that name, with its int or string argument, on the
-    /// first active behaviour of the scene that has it.
+    /// first active behaviour of the scene that has it. Where the scene has button objects for
+    /// that method, one of them must be shown and interactable.
     /// </summary>
     static void Button(string method, string arg)
     {
+        var buttons = Parts.Buttons(method);
+        if (buttons.Any() && !buttons.Any(b => b.activeInHierarchy && (b.GetComponent<Button>() == null || b.GetComponent<Button>().interactable)))
+        {
+            Console.WriteLine("Can't press " + method);
+            return;
+        }
         foreach (var b in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
         {
             MethodInfo m = b.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);

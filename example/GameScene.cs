@@ -38,11 +38,11 @@ public static class GameScene
         gc.gamePanel = Panel("gamePanel", canvas);
         gc.input = Add<InputController>("SwipeArea", gc.gamePanel);
         gc.lblDist = Label("lblDist", gc.gamePanel);
-        gc.btnPause = Panel("btnPause", gc.gamePanel);
+        gc.btnPause = Button("btnPause", gc.gamePanel, "Pause").GetComponent<RectTransform>();
         gc.btnCam = Panel("btnCam", gc.gamePanel);
-        gc.btnCam0 = Button("btnCam0", gc.btnCam);
-        gc.btnCam1 = Button("btnCam1", gc.btnCam);
-        gc.btnSpeedUp = Panel("btnSpeedUp", gc.gamePanel);
+        gc.btnCam0 = Button("btnCam0", gc.btnCam, "ChangeCameraMode");
+        gc.btnCam1 = Button("btnCam1", gc.btnCam, "ChangeCameraMode");
+        gc.btnSpeedUp = Button("btnSpeedUp", gc.gamePanel, "SpeedUp").GetComponent<RectTransform>();
         gc.lblSpeedUps = Label("lblSpeedUps", gc.btnSpeedUp);
         gc.pausePanel = Panel("pausePanel", canvas);
         gc.pnlExit = Panel("pnlExit", canvas);
@@ -52,9 +52,9 @@ public static class GameScene
         gc.lblGameOver = Label("lblGameOver", gc.gameOverMenu);
         gc.lblPassed = Label("lblPassed", gc.gameOverMenu);
         gc.lblContinue = Label("lblContinue", gc.gameOverMenu);
-        gc.btnContinue = Button("btnContinue", gc.gameOverMenu);
-        gc.btnGetContinues = Button("btnGetContinues", gc.gameOverMenu);
-        gc.btnNext = Button("btnNext", gc.gameOverMenu);
+        gc.btnContinue = Button("btnContinue", gc.gameOverMenu, "Continue");
+        gc.btnGetContinues = Button("btnGetContinues", gc.gameOverMenu, "GetContinues");
+        gc.btnNext = Button("btnNext", gc.gameOverMenu, "NextLevel");
         gc.lblEarn = Label("lblEarn", gc.gameOverMenu);
         gc.lblBonus = Label("lblBonus", gc.gameOverMenu);
         gc.lblBalance = Label("lblBalance", gc.gameOverMenu);
@@ -80,6 +80,7 @@ public static class GameScene
         third.distanceAway = 4;
         third.distanceUp = 2;
         third.smooth = 5;
+        third.transform.rotation = Quaternion.Euler(15, 0, 0);
 
         gc.generator = Add<LevelGenerator>("LevelGenerator");
         gc.generator.blockPrefs = new[] { Block(30, 0), Block(40, 1), Block(35, 2), Block(45, 3) };
@@ -92,6 +93,7 @@ public static class GameScene
         for (int i = 0; i < 3; i++)
         {
             gc.playersPrefabs[i] = Engine.Prefab(Runner("Runner" + i));
+            gc.playersPrefabs[i].log = true;
             var bot = Runner("Bot" + i);
             bot.ai = bot.gameObject.AddComponent<AI>();
             bot.ai.controller = bot;
@@ -107,6 +109,7 @@ public static class GameScene
         gc.finish = Box<Finish>("Finish", null, Vector3.zero, new Vector3(20, 10, 1));
         gc.finish.gameController = gc;
         gc.tutorialBuilding = Roof(Add<Building>("TutorialBuilding"), 50);
+        Box<SpawnPoint>("SpawnPoint", gc.tutorialBuilding.transform, new Vector3(-7.5f, -0.9f, 2), new Vector3(16, 4, 1));
         for (int i = 0; i <= 5; i++)
         {
             var point = Box<TutorialSensor>("TutorialPoint" + i, gc.tutorialBuilding.transform, new Vector3(-7.5f, 0, 5 + 6 * i), new Vector3(16, 4, 1));
@@ -133,19 +136,20 @@ public static class GameScene
     static Building Roof(Building building, float length)
     {
         building.length = length;
-        Box("Roof", building.transform, new Vector3(-7.5f, -1.4f, length / 2 - 1), new Vector3(16, 1, length - 2), false).gameObject.layer = GroundLayer;
+        Box("Roof", building.transform, new Vector3(-7.5f, -1.4f, length / 2), new Vector3(16, 1, length), false).gameObject.layer = GroundLayer;
         return building;
     }
 
     /// <summary>
-    /// A plain building: a roof with a gap at its end, three bonus places and a spawn point; kinds
-    /// 1 to 3 add a low ledge with an up trigger, a bar with a down trigger and an obstacle, or a
-    /// high ledge.
+    /// A plain building: a roof that meets the next one's, three bonus places and a spawn point;
+    /// kinds 1 to 3 add a low ledge, a bar with a down trigger and an obstacle, or a high ledge.
+    /// A ledge's up trigger lies where a bot's AISensor, which reaches 5 m ahead, meets it so that
+    /// the bot, after its reaction delay, jumps with the ledge in its Sensor.
     /// </summary>
     static Building Block(float length, int kind)
     {
         var b = Roof(Add<Building>("Building" + kind), length);
-        for (int lane = 1; lane < 7; lane += 2)
+        for (int lane = 2; lane < 7; lane += 2)
         {
             b.bonusPlaces.Add(Add<Transform>("BonusPlace", b.transform));
             b.bonusPlaces[b.bonusPlaces.Count - 1].localPosition = new Vector3(-13.5f + 2 * lane, -0.9f, length / 2);
@@ -154,8 +158,6 @@ public static class GameScene
         if (kind == 1)
         {
             Trigger<HandMatchLow>("LowLedge", b.transform, new Vector3(-7.5f, 0, 20), new Vector3(16, 1, 2));
-            var up = Trigger<UpTrigger>("UpTrigger", b.transform, new Vector3(-7.5f, 0, 17), new Vector3(16, 4, 2));
-            up.maxTime = 0.3f;
         }
         if (kind == 2)
         {
@@ -166,6 +168,12 @@ public static class GameScene
         if (kind == 3)
         {
             Trigger<HandMatchHigh>("HighLedge", b.transform, new Vector3(-7.5f, 1.5f, 20), new Vector3(16, 1, 2));
+        }
+        if (kind == 1 || kind == 3)
+        {
+            var up = Trigger<UpTrigger>("UpTrigger", b.transform, new Vector3(-7.5f, 0, 23.5f), new Vector3(16, 4, 2));
+            up.minTime = 0.05f;
+            up.maxTime = 0.2f;
         }
         return Engine.Prefab(b);
     }

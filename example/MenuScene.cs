@@ -24,8 +24,8 @@ public static class MenuScene
         }
         scene.imgCloseIcon = Panel("imgCloseIcon", canvas).gameObject;
         scene.lblPrice = Label("lblPrice", canvas);
-        scene.btnBuy = Button("btnBuy", canvas);
-        scene.buttons = new[] { Button("btnMultyPlayer", canvas), Button("btnSinglePlayer", canvas), Button("btnFreeRun", canvas) };
+        scene.btnBuy = Button("btnBuy", canvas, "Buy");
+        scene.buttons = new[] { Button("btnMultyPlayer", canvas, "MultyPlayer"), Button("btnSinglePlayer", canvas, "SinglePlayer"), Button("btnFreeRun", canvas, "FreeRun") };
         scene.pnlLevelSelect = Panel("pnlLevelSelect", canvas);
         scene.pnlBests = Bests(canvas);
 

@@ -1,9 +1,16 @@
 // The start: blank placeholders for a scene's objects.
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
 public static class Parts
 {
+    /// <summary>
+    /// Each button object that the scenes build, with the method that its click calls.
+    /// </summary>
+    static readonly List<KeyValuePair<string, GameObject>> clicks = new List<KeyValuePair<string, GameObject>>();
+
     public static T Add<T>(string name, Transform parent = null) where T : Component, new()
     {
         var go = new GameObject(name);
@@ -23,9 +30,19 @@ public static class Parts
         return Panel(name, parent).gameObject.AddComponent<Text>();
     }
 
-    public static Button Button(string name, Transform parent)
+    public static Button Button(string name, Transform parent, string click)
     {
-        return Panel(name, parent).gameObject.AddComponent<Button>();
+        var button = Panel(name, parent).gameObject.AddComponent<Button>();
+        clicks.Add(new KeyValuePair<string, GameObject>(click, button.gameObject));
+        return button;
+    }
+
+    /// <summary>
+    /// The loaded scene's button objects whose click calls the method.
+    /// </summary>
+    public static IEnumerable<GameObject> Buttons(string method)
+    {
+        return clicks.Where(c => c.Key == method && c.Value != null).Select(c => c.Value);
     }
 
     public static BoxCollider Box(string name, Transform parent, Vector3 position, Vector3 size, bool trigger = true)

@@ -7,21 +7,26 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// A game from the start's scenes, with a fresh prefs file and no server.
+/// A game from the start's scenes, with a fresh prefs file and no server; the screen is the
+/// console's output.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
     private readonly string prefs = Path.GetTempFileName();
+    private readonly TextWriter console = Console.Out;
+    protected readonly StringWriter screen = new StringWriter();
 
     protected GameTest()
     {
+        Console.SetOut(screen);
         Environment.SetEnvironmentVariable("PLAYERPREFS", prefs);
         Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
         UnityEngine.Random.InitState(1);
     }
 
-    public void Dispose()
+    public virtual void Dispose()
     {
+        Console.SetOut(console);
         File.Delete(prefs);
     }
 
@@ -89,6 +94,18 @@ public abstract class GameTest : IDisposable
     protected static ParkourController[] Bots
     {
         get { return UnityEngine.Object.FindObjectsOfType<ParkourController>().Where(p => p.GetComponent<AI>() != null).ToArray(); }
+    }
+
+    /// <summary>
+    /// Runs a metre at a time until the condition holds, at most the metres given.
+    /// </summary>
+    protected static void RunUntil(Func<bool> condition, int metres)
+    {
+        for (int m = 0; m < metres && !condition(); m++)
+        {
+            Do("run 1");
+        }
+        Assert.True(condition());
     }
 
     /// <summary>

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -14,7 +15,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void MainMenuShowsBestBalanceSpeedUpsAndALockedCharacter()
+    public void MainMenuShowsBestBalanceSpeedUpsAndALockedCharacterThatCannotRun()
     {
         PlayerPrefs.SetInt("Best", 120);
         PlayerPrefs.SetInt("Balance", 150);
@@ -28,20 +29,24 @@ public class MenuTests : GameTest
         Assert.True(Scene.imgCloseIcon.activeSelf);
         Assert.Equal("Buy 200 c", Scene.lblPrice.text);
         Assert.False(Scene.buttons[0].interactable);
+        Do("FreeRun", "wait 0.1");
+        Assert.Equal(0, Application.loadedLevel);
     }
 
     [Fact]
     public void BuyOpensACharacterForItsPriceOnlyWhenTheBalanceAllows()
     {
-        PlayerPrefs.SetInt("Balance", 150);
+        PlayerPrefs.SetInt("Balance", 250);
         Menu();
         Do("Next", "Buy");
-        Assert.Equal(50, PlayerPrefs.GetInt("Balance"));
+        Assert.Equal(150, PlayerPrefs.GetInt("Balance"));
         Assert.Equal("Ok", Scene.lblPrice.text);
+        Do("Buy");
+        Assert.Equal(150, PlayerPrefs.GetInt("Balance"));
         Do("Next");
         Assert.False(Scene.btnBuy.interactable);
         Do("Buy");
-        Assert.Equal(50, PlayerPrefs.GetInt("Balance"));
+        Assert.Equal(150, PlayerPrefs.GetInt("Balance"));
         Assert.Equal(0, PlayerPrefs.GetInt("Character2"));
         Do("Next");
         Assert.True(Scene.characters[0].gameObject.activeSelf);
@@ -87,6 +92,9 @@ public class MenuTests : GameTest
         Do("wait 13");
         Assert.Equal(GameController.GameType.MultyPlayer, Game.gameType);
         Assert.NotEqual(PlayerPrefs.GetString("Player2"), PlayerPrefs.GetString("Player3"));
+        var nicks = Enumerable.Range(0, 1000).Select(i => Find<GMANickDB>().GetRandomNick()).ToHashSet();
+        Assert.Contains(PlayerPrefs.GetString("Player2"), nicks);
+        Assert.Contains(PlayerPrefs.GetString("Player3"), nicks);
         Assert.Equal(PlayerPrefs.GetString("Player2"), Bots[0].nick);
     }
 

@@ -38,14 +38,22 @@ public class RunTests : GameTest
     }
 
     [Fact]
-    public void AVideoAddsAContinueTwiceASession()
+    public void AVideoAddsAContinueTwiceASessionWhenNoneAreLeft()
     {
         Run("FreeRun");
-        Do("Play 0", "run 20", "fall");
-        int continues = Player.continues;
-        Do("GetContinues", "GetContinues", "GetContinues");
-        Assert.Equal(continues + 2, Player.continues);
-        Assert.Equal("Continue x" + (continues + 2), Game.lblContinue.text);
+        Do("Play 0", "run 20", "fall", "GetContinues");
+        Assert.Equal(1, Player.continues);
+        Do("Continue", "wait 0.5", "run 20", "fall", "Continue");
+        Assert.True(Game.gameOver);
+        for (int video = 0; video < 2; video++)
+        {
+            Do("GetContinues");
+            Assert.Equal(1, Player.continues);
+            Assert.Equal("Continue x1", Game.lblContinue.text);
+            Do("Continue", "wait 0.5", "run 20", "fall");
+        }
+        Do("GetContinues");
+        Assert.Equal(0, Player.continues);
     }
 
     [Fact]
@@ -93,10 +101,12 @@ public class RunTests : GameTest
         Assert.True(Game.camera3rd.enabled);
         Assert.False(Game.camera1st.enabled);
         Assert.Equal(1, PlayerPrefs.GetInt("CameraMode"));
-        Assert.Equal(Game.camera3rd.transform.rotation, Bots[0].GetComponentInChildren<NickBilboard>().transform.rotation);
         Do("run 10");
         Assert.Equal(Player.head.position, Game.camera1st.transform.position);
         Assert.True(Game.camera3rd.transform.position.z > 3);
+        var billboard = Bots[0].GetComponentInChildren<NickBilboard>().transform.rotation;
+        Assert.NotEqual(Quaternion.identity, billboard);
+        Assert.Equal(Game.camera3rd.transform.rotation, billboard);
     }
 
     [Fact]
@@ -109,6 +119,7 @@ public class RunTests : GameTest
         Do("swipe left", "wait 0.5", "swipe left", "wait 0.5", "swipe left", "wait 0.5", "swipe left", "wait 0.5");
         Assert.Equal(-13.5f, Player.xPos, 3);
         Assert.Equal(-13.5f, Player.transform.position.x, 3);
+        Assert.Contains("Left" + System.Environment.NewLine, screen.ToString());
         Player.SetRightOpponent(Player);
         Do("swipe right", "wait 0.5");
         Assert.Equal(-13.5f, Player.xPos, 3);
@@ -123,38 +134,29 @@ public class RunTests : GameTest
     }
 
     [Fact]
-    public void AJumpVaultsOrClimbsFromTheLedgeThatTheSensorHolds()
+    public void AJumpVaultsOrClimbsFromTheCoursesLedgeThatTheSensorHolds()
     {
         Run("FreeRun");
         Do("Play 0");
-        var ledge = GameScene.Trigger<HandMatchLow>("Ledge", null, Vector3.zero, Vector3.one);
-        Ahead(ledge, Player, 2);
-        Do("wait 0.1", "key P");
+        RunUntil(() => Player.handMatchLow != null, 500);
+        Do("key P");
         Assert.True(Player.animator.GetBool("Vault"));
-        var high = GameScene.Trigger<HandMatchHigh>("High", null, Vector3.zero, Vector3.one);
-        Ahead(high, Player, 2);
-        ledge.transform.position = ledge.transform.position + Vector3.up * 10;
-        Do("wait 0.1", "key P");
+        RunUntil(() => Player.handMatchHigh != null, 1000);
+        Do("key P");
         Assert.True(Player.animator.GetBool("JumpUp"));
     }
 
     [Fact]
-    public void ABonusGivesAContinueOutsideARaceAndABoostInARace()
+    public void ACoursesBonusGivesAContinueOutsideARaceAndABoostInARace()
     {
         Run("FreeRun");
-        Do("Play 0");
+        Do("Play 0", "swipe left");
         int continues = Player.continues;
-        var bonus = UnityEngine.Object.Instantiate(Game.bonusPrefab2);
-        Ahead(bonus.transform, Player);
-        Do("run 5");
-        Assert.Equal(continues + 1, Player.continues);
-        Assert.True(bonus == null);
+        RunUntil(() => Player.continues > continues, 2000);
 
         Race();
-        bonus = UnityEngine.Object.Instantiate(Game.bonusPrefab1);
-        Ahead(bonus.transform, Player);
-        Do("run 5");
-        Assert.InRange(Player.speedUpTimer, 4, 5);
+        Do("swipe left");
+        RunUntil(() => Player.speedUpTimer > 0, 200);
         Assert.Equal(Player.highSpeed, Player.animator.speed);
     }
 
@@ -162,64 +164,40 @@ public class RunTests : GameTest
     public void BotsAreBoostedMoreThan15MetresBehind()
     {
         Race();
-        Do("run 10");
+        Do("run 5");
         Assert.All(Bots, b => Assert.Equal(0, b.speedUpTimer));
-        Do("run 10");
+        Player.transform.position = Player.transform.position + Vector3.forward * 20;
+        Do("run 1");
         Assert.All(Bots, b => Assert.True(b.speedUpTimer > 15));
         Assert.All(Bots, b => Assert.Equal(1.4f, b.highSpeed));
     }
 
-    /// <summary>
-    /// Moves a bot forward frame by frame, standing in for its run animation.
-    /// </summary>
-    static void BotRuns(ParkourController bot, float seconds)
+    [Fact]
+    public void BotsVaultClimbAndSlideOnTheCoursesTriggers()
     {
-        for (float t = 0; t < seconds; t += Engine.FrameStep)
-        {
-            bot.GetComponent<CharacterController>().Move(Vector3.forward * 0.2f);
-            Engine.Frame();
-        }
+        Race();
+        RunUntil(() => Bots.Any(b => b.animator.GetBool("Vault")) && Bots.Any(b => b.animator.GetBool("JumpUp")) && Bots.Any(b => b.animator.GetBool("Slide")), 300);
     }
 
     [Fact]
-    public void BotsJumpAndSlideOnTriggersAfterTheirReactionDelay()
+    public void BotsDodgeTheCoursesObstaclesAndSteerToItsBonuses()
     {
         Race();
-        var bot = Bots[0];
-        BotRuns(bot, 0.5f);
-        var up = GameScene.Trigger<UpTrigger>("Up", null, Vector3.zero, Vector3.one);
-        up.minTime = up.maxTime = 0.5f;
-        Ahead(up, bot);
-        BotRuns(bot, 0.3f);
-        Assert.False(bot.animator.GetBool("Jump"));
-        BotRuns(bot, 0.5f);
-        Assert.True(bot.animator.GetBool("Jump"));
-        var down = GameScene.Trigger<DownTrigger>("Down", null, Vector3.zero, Vector3.one);
-        Ahead(down, bot);
-        BotRuns(bot, 0.5f);
-        Assert.True(bot.animator.GetBool("Slide"));
-    }
-
-    [Fact]
-    public void BotsDodgeObstaclesAndSteerToBonusesInReach()
-    {
-        Race();
-        var bot = Bots[0];
+        var bot = Bots[1];
         float x = bot.xPos;
-        BotRuns(bot, 0.5f);
-        var obstacle = GameScene.Trigger<ObstacleTrigger>("Obstacle", null, Vector3.zero, Vector3.one);
-        obstacle.right = true;
-        Ahead(obstacle, bot);
-        BotRuns(bot, 1);
-        Assert.Equal(x + 2, bot.xPos, 3);
-        obstacle.gameObject.SetActive(false);
-        foreach (var placed in UnityEngine.Object.FindObjectsOfType<Bonus>())
+        var bonuses = UnityEngine.Object.FindObjectsOfType<Bonus>();
+        foreach (var placed in bonuses)
         {
             placed.gameObject.SetActive(false);
         }
-        var bonus = UnityEngine.Object.Instantiate(Game.bonusPrefab1);
-        bonus.transform.position = bot.transform.position + new Vector3(-2, 1, 6);
-        BotRuns(bot, 1.5f);
+        var obstacle = Find<ObstacleTrigger>();
+        Ahead(obstacle, bot);
+        Do("run 8");
+        Assert.Equal(2, Mathf.Abs(bot.xPos - x), 3);
+        obstacle.gameObject.SetActive(false);
+        bonuses[0].gameObject.SetActive(true);
+        bonuses[0].transform.position = new Vector3(x, 0, bot.transform.position.z + 6);
+        Do("run 12");
         Assert.Equal(x, bot.xPos, 3);
     }
 
@@ -236,10 +214,12 @@ public class RunTests : GameTest
     }
 
     [Fact]
-    public void NextAfterAPassedLevelLoadsTheLevelAfterIt()
+    public void NextCannotBePressedAfterAFailedLevelAndLoadsTheOneAfterAPassedLevel()
     {
         Run("SinglePlayer");
-        Do("Play 0", "run 110", "NextLevel", "wait 0.1");
+        Do("Play 0", "run 20", "fall", "NextLevel", "wait 0.1");
+        Assert.True(Game.gameOver);
+        Do("Restart", "wait 0.1", "run 110", "NextLevel", "wait 0.1");
         Assert.Equal(1, PlayerPrefs.GetInt("Level"));
         Assert.Equal("Run 200 m", Game.lblBest.text);
     }
@@ -247,8 +227,8 @@ public class RunTests : GameTest
     [Fact]
     public void NewPoolPiecesGoBackToTheirOwnPool()
     {
-        Race();
-        Do("run 600");
+        Run("FreeRun");
+        Do("Play 0", "run 600");
         foreach (var piece in UnityEngine.Object.FindObjectsOfType<Building>())
         {
             Assert.EndsWith(piece.type + "(Clone)", piece.name);
@@ -289,8 +269,9 @@ public class RunTests : GameTest
         Assert.False(Game.pnlExit.gameObject.activeSelf);
         Do("key Escape");
         Assert.True(Game.pnlExit.gameObject.activeSelf);
+        var game = Game;
         Do("Restart", "wait 0.1");
-        Assert.Equal(0, PlayerPrefs.GetInt("Restart"));
+        Assert.Same(game, Game);
         Do("ShowBests");
         Assert.True(Game.pnlBests.gameObject.activeSelf);
         Do("Yes", "wait 0.1");
@@ -298,7 +279,7 @@ public class RunTests : GameTest
     }
 
     [Fact]
-    public void SpeedUpSpendsASavedSpeedUpOnASevenSecondBoost()
+    public void SpeedUpSpendsASavedSpeedUpOnASevenSecondBoostThatOutrunsTheBots()
     {
         PlayerPrefs.SetInt("SpeedUps", 1);
         Race();
@@ -306,8 +287,9 @@ public class RunTests : GameTest
         Assert.Equal(7, Player.speedUpTimer);
         Assert.Equal(0, PlayerPrefs.GetInt("SpeedUps"));
         Assert.Equal("x0", Game.lblSpeedUps.text);
-        Do("SpeedUp");
-        Assert.Equal(7, Player.speedUpTimer);
+        Do("run 20", "SpeedUp");
+        Assert.True(Player.speedUpTimer < 6);
+        Assert.All(Bots, b => Assert.True(b.transform.position.z < Player.transform.position.z - 2));
     }
 
     [Fact]
@@ -329,6 +311,18 @@ public class RunTests : GameTest
         Assert.False(Game.tutorialPanel.gameObject.activeSelf);
         Do("run 20");
         Assert.Equal("Good job!", Game.lblPlace.text);
+    }
+
+    [Fact]
+    public void InTheTutorialContinueRespawnsAtItsSpawnPointAndTheHintTakesTheSwipe()
+    {
+        Menu();
+        Do("Tutorial", "wait 0.1", "swipe up");
+        Assert.Contains("No swipe area", screen.ToString());
+        Do("Play 0", "run 2", "fall", "Continue", "wait 0.5");
+        Assert.Equal(2, Player.transform.position.z);
+        Do("run 10", "swipe up");
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]

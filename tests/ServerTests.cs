@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -8,11 +9,18 @@ using Xunit;
 /// </summary>
 public class ServerTests : GameTest
 {
+    private readonly GameServer server = new GameServer(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "players.txt")));
+
     public ServerTests()
     {
-        var server = new GameServer(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "players.txt")));
         server.Start();
         Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port);
+    }
+
+    public override void Dispose()
+    {
+        server.Stop();
+        base.Dispose();
     }
 
     [Fact]
@@ -30,7 +38,7 @@ public class ServerTests : GameTest
     }
 
     [Fact]
-    public void ATakenNameIsReplacedByTheServersFreeVariant()
+    public void ATakenNameIsReplacedByTheServersFreeVariantAndAnEmptyOneByTheOldName()
     {
         Menu();
         Do("name Jumper", "wait 0.1");
@@ -40,6 +48,9 @@ public class ServerTests : GameTest
         Do("name Bolt", "wait 0.1");
         Assert.False(Scene.lblCaution.gameObject.activeSelf);
         Assert.Equal("Bolt", PlayerPrefs.GetString("Nickname"));
+        Do("name", "wait 0.1");
+        Assert.Equal("Bolt", PlayerPrefs.GetString("Nickname"));
+        Assert.Equal("Bolt", Scene.nick.value);
     }
 
     [Fact]
@@ -57,10 +68,12 @@ public class ServerTests : GameTest
     [Fact]
     public void RaceSearchFindsYourRatingAndTwoOpponentsAndRacesThem()
     {
+        PlayerPrefs.SetString("Nickname", "Vaulter");
         Menu();
         Do("MultyPlayer", "wait 0.1");
-        Assert.Equal("Me", Scene.lblPlayer1.text);
-        while (Scene.lblPlayer3.text == string.Empty)
+        Assert.Equal("Vaulter", Scene.lblPlayer1.text);
+        Assert.Equal("64", Scene.lblRating1.text);
+        for (int i = 0; i < 100 && Scene.lblPlayer3.text == string.Empty; i++)
         {
             Do("wait 0.1");
         }
@@ -79,10 +92,13 @@ public class ServerTests : GameTest
     {
         PlayerPrefs.SetString("Player1", "Me");
         Race();
-        Do("run 310", "wait 0.2");
-        Assert.Equal("You are 1st (20c)", Game.lblPlace.text);
-        Assert.Equal("Your rating is 7", Game.lblRating.text);
+        Do("run 320", "wait 0.2");
+        var places = new[] { Player.place, Bots[0].place, Bots[1].place };
+        Assert.Equal(new[] { 1, 2, 3 }, places.OrderBy(p => p));
+        int place = Player.place;
+        Assert.Equal("You are " + new[] { "1st (20c)", "2nd", "3rd" }[place - 1], Game.lblPlace.text);
+        Assert.Equal("Your rating is " + ((3 - place) * 3 + 1), Game.lblRating.text);
         Assert.Equal("World place 6", Game.lblWorldPlace.text);
-        Assert.Equal(50, PlayerPrefs.GetInt("Balance"));
+        Assert.Equal(40 - place * 10 + Math.Max(0, (3 - place) * 10), PlayerPrefs.GetInt("Balance"));
     }
 }

@@ -67,12 +67,26 @@ public class GameServer
     }
 
     /// <summary>
-    /// Serves in the background, for a test.
+    /// Serves in the background until Stop, for a test.
     /// </summary>
     public void Start()
     {
         Listen(0);
-        new Thread(Serve) { IsBackground = true }.Start();
+        new Thread(() =>
+        {
+            try
+            {
+                Serve();
+            }
+            catch (SocketException)
+            {
+            }
+        }) { IsBackground = true }.Start();
+    }
+
+    public void Stop()
+    {
+        listener.Stop();
     }
 
     string Answer(Uri uri)
@@ -91,6 +105,10 @@ public class GameServer
                 return Rating(name).ToString();
             case "/parkour/change-name":
                 string newName = query["newName"];
+                if (newName == string.Empty)
+                {
+                    return name;
+                }
                 if (newName != name)
                 {
                     newName = Free(newName);

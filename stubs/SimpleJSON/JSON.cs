@@ -11,14 +11,14 @@ namespace SimpleJSON
         /// Parses objects, arrays, strings, numbers, true, false and null; null when the text
         /// holds no JSON value.
         /// </summary>
-        public static JSONNode Parse(string aJSON)
+        public static JSONNode Parse(string text)
         {
             int i = 0;
             try
             {
-                JSONNode node = Value(aJSON, ref i);
-                Space(aJSON, ref i);
-                return i == aJSON.Length ? node : null;
+                JSONNode node = Value(text, ref i);
+                Space(text, ref i);
+                return i == text.Length ? node : null;
             }
             catch (System.Exception)
             {

@@ -25,14 +25,14 @@ namespace SimpleJSON
             this.items = items;
         }
 
-        public JSONNode this[string aKey]
+        public JSONNode this[string key]
         {
-            get { return members != null && members.TryGetValue(aKey, out var n) ? n : new JSONNode(string.Empty); }
+            get { return members != null && members.TryGetValue(key, out var n) ? n : new JSONNode(string.Empty); }
         }
 
-        public JSONNode this[int aIndex]
+        public JSONNode this[int index]
         {
-            get { return items != null && aIndex >= 0 && aIndex < items.Count ? items[aIndex] : new JSONNode(string.Empty); }
+            get { return items != null && index >= 0 && index < items.Count ? items[index] : new JSONNode(string.Empty); }
         }
 
         public string Value

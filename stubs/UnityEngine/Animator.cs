@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine: keeps an animator's parameters and current state. The clips are
 // missing art: a trigger enters the state of its name, Play enters a state, nothing else moves.
+// The console is the screen: each move asked of it prints a line with its object's name.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -22,6 +24,10 @@ namespace UnityEngine
         public void SetBool(string name, bool value)
         {
             parameters[name] = value;
+            if (value)
+            {
+                Show(name);
+            }
         }
 
         public bool GetBool(string name)
@@ -42,11 +48,18 @@ namespace UnityEngine
         public void SetTrigger(string name)
         {
             state = name;
+            Show(name);
         }
 
         public void Play(string stateName)
         {
             state = stateName;
+            Show(stateName);
+        }
+
+        void Show(string move)
+        {
+            Console.WriteLine(gameObject.name + ": " + move);
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

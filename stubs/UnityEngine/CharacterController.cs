@@ -1,16 +1,16 @@
-// Stand-in for the Unity engine: a collider sized by its height and center that moves its object.
+// Stand-in for the Unity engine: a collider 1 wide and deep, sized by its height and center, that
+// moves its object.
 namespace UnityEngine
 {
     public class CharacterController : Collider
     {
         public float height = 2;
-        public float radius = 0.5f;
         public Vector3 center;
 
         public Vector3 velocity { get; private set; }
 
         protected override Vector3 LocalCenter { get { return center; } }
-        protected override Vector3 LocalSize { get { return new Vector3(2 * radius, Mathf.Max(height, 2 * radius), 2 * radius); } }
+        protected override Vector3 LocalSize { get { return new Vector3(1, height, 1); } }
 
         /// <summary>
         /// Moves the object by motion; no solid collisions stop it.

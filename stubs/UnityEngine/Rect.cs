@@ -1,19 +1,10 @@
-// Stand-in for the Unity engine: a rectangle, such as a camera's viewport.
+// Stand-in for the Unity engine: a rectangle, such as a camera's viewport; nothing reads it.
 namespace UnityEngine
 {
     public struct Rect
     {
-        public float x;
-        public float y;
-        public float width;
-        public float height;
-
         public Rect(float x, float y, float width, float height)
         {
-            this.x = x;
-            this.y = y;
-            this.width = width;
-            this.height = height;
         }
     }
 }

@@ -33,11 +33,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isDone
-        {
-            get { return request.IsCompleted; }
-        }
-
         public string text
         {
             get { return request.Result; }
