@@ -10,6 +10,8 @@ public static class GameScene
     public const int SensorLayer = 10;
     public const int TriggerLayer = 11;
     public const int BonusSensorLayer = 12;
+    public const int OpponentSensorLayer = 13;
+    public const int RunnerLayer = 14;
 
     /// <summary>
     /// The project's layers: a runner's sensors meet only the triggers that they look for.
@@ -22,6 +24,7 @@ public static class GameScene
         {
             Physics.IgnoreLayerCollision(SensorLayer, layer, layer != TriggerLayer);
             Physics.IgnoreLayerCollision(BonusSensorLayer, layer, layer != LayerMask.NameToLayer("Bonus"));
+            Physics.IgnoreLayerCollision(OpponentSensorLayer, layer, layer != RunnerLayer);
         }
     }
 
@@ -196,13 +199,14 @@ public static class GameScene
     }
 
     /// <summary>
-    /// A runner: an animator, a character controller, head and feet, a sensor ahead for ledges and
-    /// a nick billboard.
+    /// A runner: an animator, a character controller, head and feet, a sensor ahead for ledges, a
+    /// sensor one lane wide at each side for an opponent and a nick billboard.
     /// </summary>
     static ParkourController Runner(string name)
     {
         var runner = Add<ParkourController>(name);
         runner.animator = runner.gameObject.AddComponent<Animator>();
+        runner.gameObject.layer = RunnerLayer;
         var body = runner.gameObject.AddComponent<CharacterController>();
         body.height = 1.8f;
         body.center = new Vector3(0, 0.9f, 0);
@@ -215,6 +219,13 @@ public static class GameScene
         var sensor = Box<Sensor>("Sensor", runner.transform, new Vector3(0, 1, 1.5f), new Vector3(1, 2, 2));
         sensor.controller = runner;
         sensor.gameObject.layer = SensorLayer;
+        foreach (bool left in new[] { true, false })
+        {
+            var side = Box<OpponentSensor>("OpponentSensor", runner.transform, new Vector3(left ? -2 : 2, 0.9f, 0), new Vector3(2, 1.8f, 2));
+            side.controller = runner;
+            side.left = left;
+            side.gameObject.layer = OpponentSensorLayer;
+        }
         var billboard = Add<NickBilboard>("Billboard", runner.transform);
         billboard.label = Label("Nick", billboard.transform);
         return runner;

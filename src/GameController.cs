@@ -718,6 +718,8 @@ public class GameController : MonoBehaviour
         gamePanel.gameObject.SetActive(false);
         finishPanel.gameObject.SetActive(true);
 		
+		// The player's own place: the shared count moves on as bots finish during the requests.
+		int place = playerController.place;
 		int balance = PlayerPrefs.GetInt("Balance");
 		// A second race payout on top of the one in ShowFinishMenu: 1st 20, 2nd 10, 3rd 0.
 		int earn = (3-place)*10;

@@ -228,7 +228,7 @@ public class LevelGenerator : MonoBehaviour
 
 	public void AddBonuses(Building block)
 	{
-		var bonusPlaces = block.bonusPlaces;
+		var bonusPlaces = new List<Transform> (block.bonusPlaces);
 
 		int n = rnd;
 		if (n < 0) {
@@ -249,7 +249,8 @@ public class LevelGenerator : MonoBehaviour
 			bonus.name = "Bonus";
 			bonus.transform.position = bonusPlaces[ind].transform.position + add;
 			bonus.transform.SetParent (block.transform);
-			// The used place is dropped so that no place gets two bonuses in one call.
+			// The used place is dropped from this call's copy, so that no place gets two bonuses in
+			// one call and the block keeps all its places for the next time it is placed.
 			bonusPlaces.RemoveAt (ind);
 		}
 	}

@@ -65,8 +65,8 @@ public class Tutorial : MonoBehaviour {
 			waitingSwipe = 0;
 			HideAll ();
 		}
-		// Runs on any swipe after the last point, swapping to the game panel.
-		if (isLast) {
+		// After the last point, the asked swipe (which clears waitingSwipe) swaps to the game panel.
+		if (isLast && waitingSwipe == 0) {
 			gamePanel.gameObject.SetActive (true);
 			gameObject.SetActive (false);
 		}
@@ -79,7 +79,7 @@ public class Tutorial : MonoBehaviour {
 			waitingSwipe = 0;
 			HideAll ();
 		}
-		if (isLast) {
+		if (isLast && waitingSwipe == 0) {
 			gamePanel.gameObject.SetActive (true);
 			gameObject.SetActive (false);
 		}
@@ -92,7 +92,7 @@ public class Tutorial : MonoBehaviour {
 			waitingSwipe = 0;
 			HideAll ();
 		}
-		if (isLast) {
+		if (isLast && waitingSwipe == 0) {
 			gamePanel.gameObject.SetActive (true);
 			gameObject.SetActive (false);
 		}
@@ -105,7 +105,7 @@ public class Tutorial : MonoBehaviour {
 			waitingSwipe = 0;
 			HideAll ();
 		}
-		if (isLast) {
+		if (isLast && waitingSwipe == 0) {
 			gamePanel.gameObject.SetActive (true);
 			gameObject.SetActive (false);
 		}

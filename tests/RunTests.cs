@@ -82,14 +82,15 @@ public class RunTests : GameTest
     }
 
     [Fact]
-    public void TheCourseIsGeneratedAheadOfTheLeaderAndRecycledBehind()
+    public void TheCourseIsGeneratedAheadOfTheLeaderAndRecycledBehindWithAllItsBonusPlaces()
     {
         Run("FreeRun");
-        Do("Play 0", "run 400");
+        Do("Play 0", "run 2000");
         float z = Player.transform.position.z;
         var buildings = UnityEngine.Object.FindObjectsOfType<Building>().Where(b => b.name.StartsWith("Building"));
         Assert.Contains(buildings, b => b.transform.position.z > z + 50);
         Assert.DoesNotContain(buildings, b => b.transform.position.z + b.length < z - 130);
+        Assert.All(buildings, b => Assert.Equal(3, b.bonusPlaces.Count));
     }
 
     [Fact]
@@ -120,9 +121,16 @@ public class RunTests : GameTest
         Assert.Equal(-13.5f, Player.xPos, 3);
         Assert.Equal(-13.5f, Player.transform.position.x, 3);
         Assert.Contains("Left" + System.Environment.NewLine, screen.ToString());
-        Player.SetRightOpponent(Player);
+    }
+
+    [Fact]
+    public void InARaceTheLaneOfABotRunningBesideIsRefused()
+    {
+        Race();
         Do("swipe right", "wait 0.5");
-        Assert.Equal(-13.5f, Player.xPos, 3);
+        Assert.Equal(-7.5f, Player.xPos, 3);
+        Do("swipe left", "wait 0.5");
+        Assert.Equal(-9.5f, Player.xPos, 3);
     }
 
     [Fact]
@@ -293,7 +301,7 @@ public class RunTests : GameTest
     }
 
     [Fact]
-    public void TheTutorialStopsAtEachPointUntilTheAskedSwipeAndSaysGoodJob()
+    public void TheTutorialStopsAtEachPointUntilTheAskedSwipeWhichAloneEndsItAndSaysGoodJob()
     {
         Menu();
         Do("Tutorial", "wait 0.1", "Play 0", "run 10");
@@ -306,6 +314,8 @@ public class RunTests : GameTest
             Do("swipe " + swipe, "run 10");
             Assert.Equal(0, Time.timeScale);
         }
+        Do("swipe up");
+        Assert.True(Game.tutorialPanel.gameObject.activeSelf);
         Do("swipe right");
         Assert.True(Game.gamePanel.gameObject.activeSelf);
         Assert.False(Game.tutorialPanel.gameObject.activeSelf);

@@ -101,4 +101,20 @@ public class ServerTests : GameTest
         Assert.Equal("World place 6", Game.lblWorldPlace.text);
         Assert.Equal(40 - place * 10 + Math.Max(0, (3 - place) * 10), PlayerPrefs.GetInt("Balance"));
     }
+
+    [Fact]
+    public void TheFirstToFinishIsShownFirstThoughTheBotsCrossDuringTheRequests()
+    {
+        PlayerPrefs.SetString("Player1", "Me");
+        Race();
+        foreach (var bot in Bots)
+        {
+            bot.transform.position = bot.transform.position + Vector3.forward * -0.4f;
+        }
+        Game.finish.transform.position = new Vector3(-8, 0, Player.transform.position.z + 1.6f);
+        Do("run 5", "wait 0.2");
+        Assert.All(Bots, b => Assert.True(b.place > 1));
+        Assert.Equal("You are 1st (20c)", Game.lblPlace.text);
+        Assert.Equal(50, PlayerPrefs.GetInt("Balance"));
+    }
 }
