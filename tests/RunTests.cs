@@ -82,7 +82,7 @@ public class RunTests : GameTest
     }
 
     [Fact]
-    public void TheCourseIsGeneratedAheadOfTheLeaderAndRecycledBehindWithAllItsBonusPlaces()
+    public void TheCourseIsGeneratedAheadOfTheLeaderAndRecycledBehindIntoItsOwnPoolsWithAllItsBonusPlaces()
     {
         Run("FreeRun");
         Do("Play 0", "run 2000");
@@ -91,6 +91,7 @@ public class RunTests : GameTest
         Assert.Contains(buildings, b => b.transform.position.z > z + 50);
         Assert.DoesNotContain(buildings, b => b.transform.position.z + b.length < z - 130);
         Assert.All(buildings, b => Assert.Equal(3, b.bonusPlaces.Count));
+        Assert.All(UnityEngine.Object.FindObjectsOfType<Building>(), b => Assert.EndsWith(b.type + "(Clone)", b.name));
     }
 
     [Fact]
@@ -230,17 +231,6 @@ public class RunTests : GameTest
         Do("Restart", "wait 0.1", "run 110", "NextLevel", "wait 0.1");
         Assert.Equal(1, PlayerPrefs.GetInt("Level"));
         Assert.Equal("Run 200 m", Game.lblBest.text);
-    }
-
-    [Fact]
-    public void NewPoolPiecesGoBackToTheirOwnPool()
-    {
-        Run("FreeRun");
-        Do("Play 0", "run 600");
-        foreach (var piece in UnityEngine.Object.FindObjectsOfType<Building>())
-        {
-            Assert.EndsWith(piece.type + "(Clone)", piece.name);
-        }
     }
 
     [Fact]
