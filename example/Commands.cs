@@ -52,7 +52,10 @@ public static class Commands
         }
     }
 
-    static ParkourController Player()
+    /// <summary>
+    /// The player's runner: the one that no AI drives.
+    /// </summary>
+    public static ParkourController Player()
     {
         return UnityEngine.Object.FindObjectsOfType<ParkourController>().First(p => p.GetComponent<AI>() == null);
     }

@@ -42,7 +42,8 @@ public static class Parts
     /// </summary>
     public static IEnumerable<GameObject> Buttons(string method)
     {
-        return clicks.Where(c => c.Key == method && c.Value != null).Select(c => c.Value);
+        clicks.RemoveAll(c => c.Value == null);
+        return clicks.Where(c => c.Key == method).Select(c => c.Value);
     }
 
     public static BoxCollider Box(string name, Transform parent, Vector3 position, Vector3 size, bool trigger = true)

@@ -88,7 +88,7 @@ public abstract class GameTest : IDisposable
 
     protected static ParkourController Player
     {
-        get { return UnityEngine.Object.FindObjectsOfType<ParkourController>().First(p => p.GetComponent<AI>() == null); }
+        get { return Commands.Player(); }
     }
 
     protected static ParkourController[] Bots
