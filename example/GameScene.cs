@@ -165,7 +165,7 @@ public static class GameScene
         if (kind == 2)
         {
             Trigger<DownTrigger>("DownTrigger", b.transform, new Vector3(-7.5f, 0, 15), new Vector3(16, 4, 2)).maxTime = 0.3f;
-            var obstacle = Trigger<ObstacleTrigger>("Obstacle", b.transform, new Vector3(-7.5f, 0, 25), new Vector3(2, 4, 2));
+            var obstacle = Trigger<ObstacleTrigger>("Obstacle", b.transform, new Vector3(-5.5f, 0, 25), new Vector3(2, 4, 2));
             obstacle.left = obstacle.right = true;
         }
         if (kind == 3)
