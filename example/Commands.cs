@@ -84,7 +84,10 @@ public static class Commands
         }
     }
 
-    static bool Running(ParkourController runner)
+    /// <summary>
+    /// Whether the runner's animator is in the Run state.
+    /// </summary>
+    public static bool Running(ParkourController runner)
     {
         return runner.animator.GetCurrentAnimatorStateInfo(0).IsName("Base Layer.Run");
     }
@@ -117,7 +120,7 @@ public static class Commands
     static void Button(string method, string arg)
     {
         var buttons = Parts.Buttons(method);
-        if (buttons.Any() && !buttons.Any(b => b.activeInHierarchy && (b.GetComponent<Button>() == null || b.GetComponent<Button>().interactable)))
+        if (buttons.Any() && !buttons.Any(b => b.activeInHierarchy && b.GetComponent<Button>().interactable))
         {
             Console.WriteLine("Can't press " + method);
             return;

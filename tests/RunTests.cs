@@ -63,7 +63,7 @@ public class RunTests : GameTest
         Do("run 40", "fall", "wait 1");
         Assert.False(Game.gameOver);
         Assert.Equal(Player.lastSpawnPoint.transform.position, Player.transform.position);
-        Assert.True(Player.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Base Layer.Run"));
+        Assert.True(Commands.Running(Player));
     }
 
     [Fact]
@@ -78,7 +78,7 @@ public class RunTests : GameTest
         Assert.False(Game.gamePanel.gameObject.activeSelf);
         Do("wait 2.3");
         Assert.True(Game.gamePanel.gameObject.activeSelf);
-        Assert.True(Bots[0].animator.GetCurrentAnimatorStateInfo(0).IsName("Base Layer.Run"));
+        Assert.True(Commands.Running(Bots[0]));
     }
 
     [Fact]
