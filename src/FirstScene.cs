@@ -74,7 +74,8 @@ public class FirstScene : MonoBehaviour {
         WWW www = new WWW("http://parkour-api.example/parkour/create?name=" + nick);
         yield return www;
 
-        nick = www.text;
+        // A failed request saves no name, so that the next start asks again.
+        nick = string.IsNullOrEmpty(www.error) ? www.text : string.Empty;
         www.Dispose();
         PlayerPrefs.SetString("Nickname", nick);
 
@@ -397,6 +398,15 @@ public class FirstScene : MonoBehaviour {
         WWW www = new WWW("http://parkour-api.example/parkour/change-name?name=" + WWW.EscapeURL(oldName) + "&newName=" + WWW.EscapeURL(newName));
 
         yield return www;
+
+        // A failed request keeps the saved name.
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            www.Dispose();
+            inp.SetVal(oldName);
+            lblCaution.text = "Network problem";
+            yield break;
+        }
 
         string resultName = www.text;
         www.Dispose();

@@ -71,6 +71,11 @@ public class MenuTests : GameTest
         Do("wait 0.1", "name Bob");
         Assert.Equal(string.Empty, PlayerPrefs.GetString("Nickname"));
         Assert.Equal("Network problem", Scene.lblCaution.text);
+        PlayerPrefs.SetString("Nickname", "Me");
+        Do("name Bob", "wait 0.1");
+        Assert.Equal("Me", PlayerPrefs.GetString("Nickname"));
+        Assert.Equal("Me", Scene.nick.value);
+        Assert.Equal("Network problem", Scene.lblCaution.text);
     }
 
     [Fact]

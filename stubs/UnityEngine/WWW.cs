@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: a real HTTP GET through the http_proxy setting; an unreachable
-// server gives empty text, as in Unity.
+// Stand-in for the Unity engine: a real HTTP GET through the http_proxy setting; a request that
+// fails (an unreachable server, a refused request) gives empty text and an error.
 using System;
 using System.Net;
 using System.Net.Http;
@@ -10,13 +10,14 @@ namespace UnityEngine
     public class WWW : IDisposable
     {
         private readonly Task<string> request;
+        private string failure;
 
         public WWW(string url)
         {
             request = Get(url);
         }
 
-        static async Task<string> Get(string url)
+        async Task<string> Get(string url)
         {
             string proxy = Environment.GetEnvironmentVariable("http_proxy");
             var handler = new HttpClientHandler { Proxy = proxy == null ? null : new WebProxy(proxy), UseProxy = proxy != null };
@@ -26,8 +27,9 @@ namespace UnityEngine
                 {
                     return await client.GetStringAsync(url);
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
+                    failure = e.Message;
                     return string.Empty;
                 }
             }
@@ -36,6 +38,11 @@ namespace UnityEngine
         public string text
         {
             get { return request.Result; }
+        }
+
+        public string error
+        {
+            get { request.Wait(); return failure; }
         }
 
         public static string EscapeURL(string s)
