@@ -292,6 +292,8 @@ public class FirstScene : MonoBehaviour {
 
         string name2;
         int rating2;
+        // The server may hold no other player: after ten repeats, the nick list gives one.
+        int tries = 0;
         do
         {
             www.Dispose();
@@ -301,7 +303,7 @@ public class FirstScene : MonoBehaviour {
 
             JSONNode json = JSON.Parse(www.text);
 
-            if (json != null)
+            if (json != null && tries++ < 10)
             {
                 name2 = json["name"].Value.Replace("\n", string.Empty);
                 rating2 = json["rating"].AsInt;
@@ -316,6 +318,7 @@ public class FirstScene : MonoBehaviour {
 
         string name3;
         int rating3;
+        tries = 0;
 
         do
         {
@@ -326,7 +329,7 @@ public class FirstScene : MonoBehaviour {
 
             JSONNode json = JSON.Parse(www.text);
 
-            if (json != null)
+            if (json != null && tries++ < 10)
             {
                 name3 = json["name"].Value.Replace("\n", string.Empty);
                 rating3 = json["rating"].AsInt;
