@@ -122,6 +122,10 @@ public class AI : MonoBehaviour {
                                 decisionTimer2 = 0.5f;
                             }
                         }
+                        else if (controller.Right() || controller.Left())
+                        {
+                            decisionTimer2 = 0.5f;
+                        }
                     }
                     else if (pos - dir >= 0 && pos - dir < 7 && !undesirablePositions.Contains(pos - dir))
                     {
@@ -135,6 +139,10 @@ public class AI : MonoBehaviour {
                             {
                                 decisionTimer2 = 0.5f;
                             }
+                        }
+                        else if (controller.Left() || controller.Right())
+                        {
+                            decisionTimer2 = 0.5f;
                         }
                     }
                 }
