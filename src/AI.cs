@@ -29,7 +29,7 @@ public class AI : MonoBehaviour {
 	void Start () {
 	    if(controller == null)
         {
-            UnityEngine.Object.Destroy(this);
+            Destroy(this);
             return;
         }
 
@@ -310,7 +310,7 @@ public class AI : MonoBehaviour {
     {
         if (log)
         {
-            UnityEngine.Debug.Log("Unset near trigger " + go, go);
+            Debug.Log("Unset near trigger " + go, go);
         }
         if (nearTriggers.Contains(go))
         {

@@ -117,7 +117,7 @@ public class FirstScene : MonoBehaviour {
 
     public void GetSpeedUp()
     {
-        AdsController.Instance().onVideoFinished = new AdsController.OnVideoFinished(DoGetSpeedUp);
+        AdsController.Instance().onVideoFinished = DoGetSpeedUp;
         AdsController.Instance().TryToShowVideoBanner();
         
     }
@@ -218,7 +218,7 @@ public class FirstScene : MonoBehaviour {
         lblPlayers.gameObject.SetActive(true);
         lblStarting.gameObject.SetActive(false);
         
-        this.StartCoroutine(SearchingOtherPlayers());
+        StartCoroutine(SearchingOtherPlayers());
     }
 
     public void SinglePlayer()
@@ -367,7 +367,7 @@ public class FirstScene : MonoBehaviour {
     public void Validate(object data)
     {
         Debug.Log("Renaming");
-        if (data is GMAInputField && data != null)
+        if (data is GMAInputField)
         {
             GMAInputField name = (GMAInputField)data;
 

@@ -116,7 +116,7 @@ public class GameController : MonoBehaviour
 
 		// The "Skin" index must lie within playersPrefabs, or Instantiate is handed an
 		// out-of-range element.
-		playerController = Instantiate(playersPrefabs[skinIndex]) as ParkourController;
+		playerController = Instantiate(playersPrefabs[skinIndex]);
 		camera1st.GetComponent<FirstPersonCamera>().rotate = playerController.rotatateHead;
 		player = playerController.transform;
 		players.Add(player);		
@@ -195,10 +195,10 @@ public class GameController : MonoBehaviour
 				int tmpIndex = 0;
 				for(int k=0; k<tmpNick.Length; k++)
 				{
-					tmpIndex += (int)tmpNick[k];
+					tmpIndex += tmpNick[k];
 				}
 				tmpIndex = tmpIndex % aiPrefabs.Length;
-				Transform p = (Instantiate(aiPrefabs[tmpIndex]) as AI).transform;
+				Transform p = Instantiate(aiPrefabs[tmpIndex]).transform;
 
 				players.Add(p);
 			}
@@ -231,7 +231,7 @@ public class GameController : MonoBehaviour
 						int tmpIndex = 0;
 						for(int k=0; k<billboard.nick.Length; k++)
 						{
-							tmpIndex += (int)billboard.nick[k];
+							tmpIndex += billboard.nick[k];
 						}
 						// tmpIndex is only logged; stupidity is set to 0 for every bot regardless
 						// of it.
