@@ -536,8 +536,7 @@ public class GameController : MonoBehaviour
 	{
 		playerController.continues++;
 
-		int continues = playerController.continues;
-		lblContinue.text = "Continue x" + continues;
+		lblContinue.text = "Continue x" + playerController.continues;
 		btnContinue.gameObject.SetActive(true);
 		btnGetContinues.gameObject.SetActive(false);
 
@@ -712,8 +711,6 @@ public class GameController : MonoBehaviour
         int.TryParse(r.text, out pos);
         r.Dispose();
 
-        int rat = playerController.rating;
-
         gameOverMenu.gameObject.SetActive(false);
         gamePanel.gameObject.SetActive(false);
         finishPanel.gameObject.SetActive(true);
@@ -737,7 +734,7 @@ public class GameController : MonoBehaviour
 			strPlace +="rd";
 
 		lblPlace.text = "You are " + strPlace;
-        lblRating.text = "Your rating is " + rat;
+        lblRating.text = "Your rating is " + playerController.rating;
         lblWorldPlace.text = "World place "+ pos;
     }
 	public void NextLevel()

@@ -277,7 +277,6 @@ public class LevelGenerator : MonoBehaviour
 			to = t;
 		}
 		
-		int v = rand.Next (from, to);
-		return v;
+		return rand.Next (from, to);
 	}
 }

@@ -324,11 +324,9 @@ public class ParkourController : MonoBehaviour {
 				// never slows the runner.
 				float velocity = animator.GetFloat ("Velocity");
 				if (velocity > characterController.velocity.z) {
-					float x = 0;
-					float y = 0;
 					float z = (velocity - characterController.velocity.z) * Time.deltaTime;
 
-					characterController.Move (new Vector3(x, y, z));
+					characterController.Move (new Vector3(0, 0, z));
 				}
 				animator.SetBool("JumpFront", false);
 				
@@ -395,8 +393,7 @@ public class ParkourController : MonoBehaviour {
 					animator.MatchTarget(handMatchLow.position, handMatchLow.rotation, AvatarTarget.RightHand, new MatchTargetWeightMask(new Vector3(1, 1, 1), 0), animator.GetFloat("HandMatchStart"),animator.GetFloat("HandMatchEnd"));
 			}
 			
-			float speed = 1f;
-			animator.SetFloat ("Speed", speed);
+			animator.SetFloat ("Speed", 1f);
 
 		}
 
