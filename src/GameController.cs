@@ -219,10 +219,10 @@ public class GameController : MonoBehaviour
 					Debug.Log("Player"+(i+1) + " "+tmpNick);
 					billboard.SetNick(tmpNick);
 
-					ParkourController playerController = players[i].GetComponent<ParkourController>();
-					if(playerController != null)
+					ParkourController controller = players[i].GetComponent<ParkourController>();
+					if(controller != null)
 					{
-						playerController.nick = tmpNick;
+						controller.nick = tmpNick;
 					}
 
 					AI botController = players[i].GetComponent<AI>();
@@ -244,10 +244,10 @@ public class GameController : MonoBehaviour
 				}else{
 					string tmpNick = PlayerPrefs.GetString("Player"+(i+1), nickGenerator.GetRandomNick());
 
-					ParkourController playerController = players[i].GetComponent<ParkourController>();
-					if(playerController != null)
+					ParkourController controller = players[i].GetComponent<ParkourController>();
+					if(controller != null)
 					{
-						playerController.nick = tmpNick;
+						controller.nick = tmpNick;
 					}
 				}
 			}

@@ -227,9 +227,9 @@ public class ParkourController : MonoBehaviour {
 				float maxY = Mathf.Max (Mathf.Max (leftY, rightY), headY);
 				float minY = Mathf.Min (Mathf.Min (leftY, rightY), headY);
 				float height = maxY - minY + 0.15f;
-				float delta = transform.position.y;
+				float rootY = transform.position.y;
 				float middleY = (maxY + minY) / 2;
-				float centerY = middleY - delta;
+				float centerY = middleY - rootY;
 
 				characterController.height = height;
 				characterController.center = new Vector3 (0, 0.9f * characterController.center.y + 0.1f * centerY, 0);
@@ -294,9 +294,9 @@ public class ParkourController : MonoBehaviour {
 				float maxY = Mathf.Max (Mathf.Max (leftY, rightY), headY);
 				float minY = Mathf.Min (Mathf.Min (leftY, rightY), headY);
 				float height = maxY - minY + 0.15f;
-				float delta = transform.position.y;
+				float rootY = transform.position.y;
 				float middleY = (maxY + minY) / 2;
-				float centerY = middleY - delta;
+				float centerY = middleY - rootY;
 
 				characterController.height = height;
 				// Plain jumps blend the centre half-way each frame, faster than the 10% used by
@@ -313,9 +313,9 @@ public class ParkourController : MonoBehaviour {
 				float maxY = Mathf.Max (Mathf.Max (leftY, rightY), headY);
 				float minY = Mathf.Min (Mathf.Min (leftY, rightY), headY);
 				float height = maxY - minY + 0.15f;
-				float delta = transform.position.y;
+				float rootY = transform.position.y;
 				float middleY = (maxY + minY) / 2;
-				float centerY = middleY - delta;
+				float centerY = middleY - rootY;
 
 				characterController.height = height;
 				characterController.center = new Vector3 (0, 0.9f * characterController.center.y + 0.1f * centerY, 0);
@@ -343,9 +343,9 @@ public class ParkourController : MonoBehaviour {
 				float maxY = Mathf.Max (Mathf.Max (leftY, rightY), headY);
 				float minY = Mathf.Min (Mathf.Min (leftY, rightY), headY);
 				float height = maxY - minY + 0.15f;
-				float delta = transform.position.y;
+				float rootY = transform.position.y;
 				float middleY = (maxY + minY) / 2;
-				float centerY = middleY - delta;
+				float centerY = middleY - rootY;
 				
 				characterController.height = height;
 				characterController.center = new Vector3 (0, 0.9f * characterController.center.y + 0.1f * centerY, 0);
@@ -364,9 +364,9 @@ public class ParkourController : MonoBehaviour {
 				float maxY = Mathf.Max (Mathf.Max (leftY, rightY), headY);
 				float minY = Mathf.Min (Mathf.Min (leftY, rightY), headY);
 				float height = maxY - minY + 0.15f;
-				float delta = transform.position.y;
+				float rootY = transform.position.y;
 				float middleY = (maxY + minY) / 2;
-				float centerY = middleY - delta;
+				float centerY = middleY - rootY;
 				
 				characterController.height = height;
 				characterController.center = new Vector3 (0, 0.9f * characterController.center.y + 0.1f * centerY, 0);
@@ -381,9 +381,9 @@ public class ParkourController : MonoBehaviour {
 				float maxY = Mathf.Max (Mathf.Max (leftY, rightY), headY);
 				float minY = Mathf.Min (Mathf.Min (leftY, rightY), headY);
 				float height = maxY - minY + 0.15f;
-				float delta = transform.position.y;
+				float rootY = transform.position.y;
 				float middleY = (maxY + minY) / 2;
-				float centerY = middleY - delta;
+				float centerY = middleY - rootY;
 				
 				characterController.height = height;
 				characterController.center = new Vector3 (0, 0.9f * characterController.center.y + 0.1f * centerY, 0);
@@ -427,7 +427,7 @@ public class ParkourController : MonoBehaviour {
 
 	public void CheckInAir()
 	{
-		bool inAir = true;
+		bool grounded = true;
 		
 		Vector3 point = characterController.gameObject.transform.position + characterController.center;
 		RaycastHit hitInfo;
@@ -442,15 +442,15 @@ public class ParkourController : MonoBehaviour {
 			float fallDist = 1f + characterController.height / 2;
 			
 			if (hitInfo.distance < fallDist) {
-				inAir = true;
+				grounded = true;
 			} else {
-				inAir = false;
+				grounded = false;
 			}
 		} else {
-			inAir = false;
+			grounded = false;
 		}
 		
-		if (!inAir) {
+		if (!grounded) {
 			animator.SetBool("Fall", true);
 			falling = true;
 		}
