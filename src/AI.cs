@@ -16,7 +16,7 @@ public class AI : MonoBehaviour {
     private List<int> desirablePositions = new List<int>();
     private List<int> undesirablePositions = new List<int>();
 
-    private float decisionTimer2 = 0.2f;
+    private float laneDecisionTimer = 0.2f;
 
     public bool searchBonuses = true;
     public bool avoidHighs = true;
@@ -75,7 +75,7 @@ public class AI : MonoBehaviour {
             }
         }
 
-        if(decisionTimer2 < 0 && decisionTimer <= 0)
+        if(laneDecisionTimer < 0 && decisionTimer <= 0)
         {
             desirablePositions.Clear();
             for (int i = desGOs.Count - 1; i >= 0; i--) {
@@ -115,16 +115,16 @@ public class AI : MonoBehaviour {
                         {
                             if (controller.Left())
                             {
-                                decisionTimer2 = 0.5f;
+                                laneDecisionTimer = 0.5f;
                             }
                             else if (controller.Right())
                             {
-                                decisionTimer2 = 0.5f;
+                                laneDecisionTimer = 0.5f;
                             }
                         }
                         else if (controller.Right() || controller.Left())
                         {
-                            decisionTimer2 = 0.5f;
+                            laneDecisionTimer = 0.5f;
                         }
                     }
                     else if (pos - dir >= 0 && pos - dir < 7 && !undesirablePositions.Contains(pos - dir))
@@ -133,16 +133,16 @@ public class AI : MonoBehaviour {
                         {
                             if (controller.Right())
                             {
-                                decisionTimer2 = 0.5f;
+                                laneDecisionTimer = 0.5f;
                             }
                             else if (controller.Left())
                             {
-                                decisionTimer2 = 0.5f;
+                                laneDecisionTimer = 0.5f;
                             }
                         }
                         else if (controller.Left() || controller.Right())
                         {
-                            decisionTimer2 = 0.5f;
+                            laneDecisionTimer = 0.5f;
                         }
                     }
                 }
@@ -162,23 +162,23 @@ public class AI : MonoBehaviour {
                     {
                         if (closest > pos && controller.Left())
                         {
-                        	decisionTimer2 = 0.5f;
+                        	laneDecisionTimer = 0.5f;
                         }
 
                         if (closest < pos && controller.Right())
                         {
-                        	decisionTimer2 = 0.5f;
+                        	laneDecisionTimer = 0.5f;
                         }
 
                     }
                 }
             }
 
-            decisionTimer2 += 0.2f;
+            laneDecisionTimer += 0.2f;
         }
         else
         {
-            decisionTimer2 -= reaction*Time.deltaTime;
+            laneDecisionTimer -= reaction*Time.deltaTime;
         }
 
         if(shouldAvoid)

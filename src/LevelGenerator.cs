@@ -195,8 +195,8 @@ public class LevelGenerator : MonoBehaviour
 
 	public void SetMinPos(float pos)
 	{
-		float minSidePos = minPos;
-		float minSidePos2 = minPos;
+		float minLeftSidePos = minPos;
+		float minRightSidePos = minPos;
 
 		int ind = 0;
 		// A block is recycled once its start lies more than 50 behind pos. minPos then advances by
@@ -211,15 +211,15 @@ public class LevelGenerator : MonoBehaviour
 		ind = 0;
 		// Scenery is kept 70 behind and measured from the old minPos, with the same 2 unit gap
 		// that Generate leaves between pieces.
-		while (minSidePos + 70f < pos && ind < sidesL.Count) {
-			minSidePos += sidesL [ind].length + 2f;
+		while (minLeftSidePos + 70f < pos && ind < sidesL.Count) {
+			minLeftSidePos += sidesL [ind].length + 2f;
 			RemoveSide (sidesL [ind]);
 			ind++;
 		}
 		sidesL.RemoveRange (0, ind);
 		ind = 0;
-		while (minSidePos2 + 70f < pos && ind < sidesR.Count) {
-			minSidePos2 += sidesR [ind].length + 2f;
+		while (minRightSidePos + 70f < pos && ind < sidesR.Count) {
+			minRightSidePos += sidesR [ind].length + 2f;
 			RemoveSide (sidesR [ind]);
 			ind++;
 		}
